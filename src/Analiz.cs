@@ -25,7 +25,7 @@ namespace monitor_server
             int sch = dir.GetFiles("*.csv").Length;
             for (int i = 0; i < sch; i++) // цикл по всем файлам используется для прохода по всем файлам
             {
-                string s = mas[i].ToString().Substring(1, 2);
+                string s = mas[i].Name.Substring(1, 2);
 
                 switch (s)
                 {
@@ -49,7 +49,7 @@ namespace monitor_server
 
                 try
                 {
-                    System.IO.File.Move(dir + mas[i].ToString(), a);
+                    System.IO.File.Move(dir + mas[i].Name, a);
                 }
                 catch (UnauthorizedAccessException)
                 {

@@ -628,6 +628,56 @@ namespace monitor_server
             return ret;
 
         }
+        public static string[] IzmerSelect(string filter)
+        {
+            return LogSelect("select oblast, BLR, RTPS, avariya, errdate, repdate from log_izmer " +
+                "join rtps on log_izmer.idrtps = rtps.idrtps", SubsplitIzmer(filter));
+        }
+        public static string[] AnalyzeSelect(string filter)
+        {
+            return LogSelect("select oblast, RTPS, vhod_vihod, state, date_time, class, event, detail, pid, service from log_analyze " +
+                "join rtps on log_analyze.idrtps = rtps.idrtps", SubsplitAnalyze(filter));
+        }
+        private static string[] LogSelect(string query, string conditions)
+        {
+            string where = "";
+            foreach (string s in conditions.Split(';'))
+            {
+                if (s == "") continue;
+                if (where != "") where += " and ";
+                where += "(" + s + ")";
+            }
+            if (where != "") query += " where " + where;
+            if (!isConnected && !DBConnect())
+                return new string[] { "err1" };
+            SQLiteCommand command = new SQLiteCommand(query + ";", MyConnection);
+            SQLiteDataReader reader;
+            try
+            {
+                reader = command.ExecuteReader();
+            }
+            catch (SQLiteException)
+            {
+                return new string[] { "err3" };
+            }
+            List<string> strings = new List<string>();
+            try
+            {
+                while (reader.Read())
+                {
+                    string row = Convert.ToString(reader.GetValue(0));
+                    for (int i = 1; i < reader.FieldCount; i++)
+                        row += ";" + Convert.ToString(reader.GetValue(i));
+                    strings.Add(row);
+                }
+            }
+            catch (SQLiteException) { return new string[] { "err2" }; }
+            finally
+            {
+                reader.Close();
+            }
+            return strings.ToArray();
+        }
     
     }
 }

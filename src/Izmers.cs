@@ -352,7 +352,7 @@ namespace monitor_server
         {
             byte[] dev = getParams(ip);
             int empty = 0;
-            for (int i = 0; i <  0; i++)
+            for (int i = 0; i < dev.Length; i++)
             {
                 if(dev[i] == 0) empty++;
             }
