@@ -199,7 +199,14 @@ namespace monitor_server
                     MessageBox.Show("Нет подключения к базе данных.");
                     break;
             }
+            startServer();
+        }
 
+        /// <summary>
+        /// Запускает прием запросов клиентов на порту clientPort
+        /// </summary>
+        private void startServer()
+        {
             try
             {
                 listener = new TcpListener(IPAddress.Any, clientPort);
