@@ -81,74 +81,74 @@ namespace monitor_server
                 int login_etalon_len   = login_etalon.Length;
                 int savePass_etalon_len   = password_etalon.Length;
                 int admin_pass_len  = 0;
-                byte[] buff;
-                buff = new byte[27];
+                char[] buff;
+                buff = new char[27];
 
                 int1 = savePass_len ^ 71;
-                buff[0] = (byte)(int1);
+                buff[0] = (char)(int1);
 
                 for(int i = 0; i < login.Length; i++)
                 {
                     int1 = (int)login[i];
                     mas1[i] = (int1 ^ 38);
-                    buff[0 + i + 1] = (byte)(mas1[i]);
+                    buff[0 + i + 1] = (char)(mas1[i]);
                     len_log++;
                 }
 
                 len_passw = ++len_log + 1;
 
                 int1 = savePass2_len ^ 71;
-                buff[len_log] = (byte)(int1);
+                buff[len_log] = (char)(int1);
 
                 for(int i = 0; i < password.Length; i++)
                 {
                     int1 = (int)password[i];
                     mas2[i] = (int1 ^ 51);
-                    buff[len_passw + i] = (byte)(mas2[i]);
+                    buff[len_passw + i] = (char)(mas2[i]);
                     len_log++;
                 }
                 len_passw = ++len_log + 1;
 
                 int1 = login_etalon_len ^ 71;
-                buff[len_log] = (byte)(int1);
+                buff[len_log] = (char)(int1);
 
 
                 for (int i = 0; i < login_etalon.Length; i++)
                 {
                     int1 = (int)login_etalon[i];
                     mas3[i] = (int1 ^ 73);
-                    buff[len_passw + i] = (byte)(mas3[i]);
+                    buff[len_passw + i] = (char)(mas3[i]);
                     len_log++;
                 }
 
                 len_passw = ++len_log + 1;
 
                 int1 = savePass_etalon_len ^ 71;
-                buff[len_log] = (byte)(int1);
+                buff[len_log] = (char)(int1);
 
                 for (int i = 0; i < password_etalon.Length; i++)
                 {
                     int1 = (int)password_etalon[i];
                     masPass_etalon[i] = (int1 ^ 73);
-                    buff[len_passw + i] = (byte)(masPass_etalon[i]);
+                    buff[len_passw + i] = (char)(masPass_etalon[i]);
                     len_log++;
                 }
 
                 int1 = admin_pass_len ^ 71;
-                buff[len_log + 1] = (byte)(int1);
+                buff[len_log + 1] = (char)(int1);
                 int1 = 0x3B;
-                buff[len_log + 2] = (byte)(int1);
+                buff[len_log + 2] = (char)(int1);
 
                 int1 = 0x2E;
-                buff[len_log + 3] = (byte)(int1);
+                buff[len_log + 3] = (char)(int1);
 
                 int1 = 0x3B;
-                buff[len_log + 4] = (byte)(int1);
+                buff[len_log + 4] = (char)(int1);
 
                 int1 = 0x3B;
-                buff[len_log + 5] = (byte)(int1);
+                buff[len_log + 5] = (char)(int1);
 
-                File.WriteAllBytes("resources\\access", buff);
+                File.WriteAllText("resources\\access", new string(buff));
             }
             if(!File.Exists("resources\\clients.csv"))
             {

@@ -26,6 +26,8 @@ namespace monitor_server.Tests
                 var form3 = new Form3(b => { });
                 form3.Show();
                 Application.DoEvents();
+                var first = ((ListView)RunFolder.Field(form3, "listView1")).Items[0];
+                Assert.Equal(new[] { "Тест", "test1", "Администратор" }, new[] { first.SubItems[1].Text, first.SubItems[2].Text, first.SubItems[4].Text });
                 Add(form3, "Иванов", "admin2", "pass1", 0);
                 Add(form3, "Петров", "user2", "pass2", 1);
                 RunFolder.Click(form3, "сохранитьToolStripMenuItem_Click");
