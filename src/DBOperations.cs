@@ -128,8 +128,9 @@ namespace monitor_server
                 return 2;
             }
             string[] temp = new string[2];
-            temp = text[0].Split(';');
+            if (text.Length > 0) temp = text[0].Split(';');
             string[] split = new string[temp.Length];
+            int result = 1;
             switch(type1)
             {
                 case 1:
@@ -144,7 +145,8 @@ namespace monitor_server
                         string[] newSplit = new string[split.Length + 1];
                         split.CopyTo(newSplit, 0);
                         newSplit[newSplit.Length - 1] = rtps;
-                        DaWriteIzmer(newSplit);
+                        int written = DaWriteIzmer(newSplit);
+                        if (written != 1) result = written;
 
                     }
                     break;
@@ -163,7 +165,8 @@ namespace monitor_server
                         split.CopyTo(newSplit, 0);
                         newSplit[newSplit.Length - 1] = rtps;
                         newSplit[newSplit.Length - 2] = date;
-                        DaWriteAnalyze(newSplit);
+                        int written = DaWriteAnalyze(newSplit);
+                        if (written != 1) result = written;
 
                     }
                     break;
@@ -179,9 +182,10 @@ namespace monitor_server
             catch (SQLiteException ex)
             {
                 System.Console.Write(ex.Message);
+                result = 3;
             }
             CloseConnect();
-            return 1;
+            return result;
             
         }
         private static void AddIzmerParameters(SQLiteCommand command, string avariya, string errdate, string repdate)
@@ -376,14 +380,14 @@ namespace monitor_server
             command.Parameters.AddWithValue("@detail", split[5]);
             command.Parameters.AddWithValue("@pid", split[6]);
             command.Parameters.AddWithValue("@service", split[7]);
-            command.Parameters.AddWithValue("@vhod_vihod", split[8]);
+            command.Parameters.AddWithValue("@vhod_vihod", split[split.Length - 2]);
         }
         private static int DaWriteAnalyze(string[] split)
         {
             int com;
             int du = 0;
             SQLiteCommand command = new SQLiteCommand("select idrtps from rtps where RTPS = @rtps;", MyConnection);
-            command.Parameters.AddWithValue("@rtps", split[9]);
+            command.Parameters.AddWithValue("@rtps", split[split.Length - 1]);
             try
             {
                 command.ExecuteNonQuery();

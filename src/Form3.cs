@@ -311,7 +311,7 @@ namespace monitor_server
             public ListViewItemComparer(int column)
             {
                 if (column == 0)
-                    col = 2;
+                    col = 1;
                 else
                     col = column;
             }
@@ -345,12 +345,12 @@ namespace monitor_server
             preColumn = e.Column;
             listView1.ListViewItemSorter = new ListViewItemComparer(e.Column);
             for (int i = 0; i < count; i++)
-                listView1.Items[i].Text = listView1.Items[i].Index.ToString();
+                listView1.Items[i].Text = (listView1.Items[i].Index + 1).ToString();
         }
 
         private void сохранитьToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            System.IO.File.Copy("resources\\access", "resources\\access_backup");
+            System.IO.File.Copy("resources\\access", "resources\\access_backup", true);
             try
             {
                 System.IO.File.Delete("resources\\access");
@@ -425,7 +425,16 @@ namespace monitor_server
                 notes += ";.;;";
             }
 
-            File.WriteAllText("resources\\access", notes);
+            try
+            {
+                File.WriteAllText("resources\\access", notes);
+            }
+            catch (Exception)
+            {
+                File.Copy("resources\\access_backup", "resources\\access", true);
+                MessageBox.Show("Невозможно получить доступ к файлу.");
+                return;
+            }
             File.Delete("resources\\access_backup");
 
             MessageBox.Show("Сохранение успешно завершено.");

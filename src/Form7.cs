@@ -93,7 +93,11 @@ namespace monitor_server
                     }
                     catch (UnauthorizedAccessException)
                     {
-                        continue;
+                        if (MessageBox.Show("Нет доступа к файлу resources\\blr_tmp.", "Ошибка доступа", MessageBoxButtons.RetryCancel) == DialogResult.Retry)
+                            continue;
+                        this.d.Invoke(false);
+                        Close();
+                        return;
                     }
                     break;
                 }
@@ -178,8 +182,8 @@ namespace monitor_server
                             btfr[1] = (byte)blr[1];
                             btfr[2] = (byte)blr[2];
                             btfr[3] = (byte)blr[3];
-                            btfr[4] = (byte)blr[4];
-                            btfr[5] = (byte)k;
+                            btfr[4] = (byte)(blr.Length > 4 ? blr[4] : ' ');
+                            btfr[5] = (byte)('0' + k);
                             btfr[6] = (byte)10;
                             fil_stream.Write(btfr, 0, 7);
                             izmerAnal[t, i].Nodes.Add(blr);
@@ -195,7 +199,7 @@ namespace monitor_server
                             q = 0;
                             for (; q < k; q++)
                             {
-                                if (er[q].Substring(0, 5).Equals(blr))
+                                if (er[q].Substring(0, 5).TrimEnd().Equals(blr))
                                 {
                                     break;
                                 }
@@ -207,8 +211,8 @@ namespace monitor_server
                                 btfr[1] = (byte)blr[1];
                                 btfr[2] = (byte)blr[2];
                                 btfr[3] = (byte)blr[3];
-                                btfr[4] = (byte)blr[4];
-                                btfr[5] = (byte)k;
+                                btfr[4] = (byte)(blr.Length > 4 ? blr[4] : ' ');
+                                btfr[5] = (byte)('0' + k);
                                 btfr[6] = (byte)10;
                                 fil_stream.Write(btfr, 0, 7);
                                 m = q;
@@ -281,7 +285,7 @@ namespace monitor_server
                 TreeNode[] add_tn = new TreeNode[2];
                 add_tn[0] = izmerAnal[0, i];
                 add_tn[1] = izmerAnal[1, i];
-                treeView1.Nodes[i].Nodes.AddRange(add_tn);
+                treeView1.Nodes[i].Nodes.AddRange(add_tn.Where(tn => tn != null).ToArray());
                 fil_stream.Close();
                 File.Delete("resources\\blr_tmp");
             }
@@ -321,6 +325,7 @@ namespace monitor_server
                 catch (Exception)
                 {
                     MessageBox.Show("Файл " + oblast[i] + ".ini поврежден.");
+                    this.d.Invoke(false);
                     this.Close();
                     return;
                 }
@@ -422,7 +427,7 @@ namespace monitor_server
                     {
                         try
                         {
-                            if (sent.name == str[ih].Substring(0, sent.name.Length))
+                            if (sent.name + "=" == str[ih].Substring(0, sent.name.Length + 1))
                             {
                                 if (str[ih].Substring(str[ih].Length - 2, 2) == ",0") 
                                     sent.take_params = false;

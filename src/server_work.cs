@@ -15,6 +15,7 @@ namespace monitor_server
             if (!Directory.Exists(@"resources\maps"))
             {
                 Directory.CreateDirectory(@"resources\maps");
+                createTables();
                 return false;
             }
 
@@ -241,6 +242,7 @@ namespace monitor_server
             for (int counter = lines.Length - 1; counter > 0; counter--)
             {
                 string s1 = lines[counter];
+                if (!s1.Contains(";")) continue;
                 string[] arr = s1.Split(';')[1].Split(',');
                 foreach (string str in arr)
                 {

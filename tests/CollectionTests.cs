@@ -36,9 +36,12 @@ namespace monitor_server.Tests
             {
                 Devices(run);
                 run.Measurer("127.0.0.3", "123456781", "33;01.12 23:59");
+                File.WriteAllLines("127.0.0.4/logs/AAS_01.csv", new[] { "No;state;date_time;class;event;detail;pid;service;",
+                    "1;on;2026-11-06 09:00:00;2;Потеря ASI;TS1;101;РТ1;" }, System.Text.Encoding.GetEncoding("Windows-1251"));
+                File.WriteAllText("127.0.0.4/logs/ATS_01.csv", "");
                 string report = Collect();
 
-                Assert.Contains("Загружено файлов: 3", report);
+                Assert.Contains("Загружено файлов: 5", report);
                 Assert.True(File.Exists("resources/logs/РТПС Новоселье;analiz;RF.csv"));
                 Assert.False(File.Exists("127.0.0.4/logs/ARF_01.csv"));
                 string year = DateTime.Now.Year.ToString();
@@ -46,7 +49,21 @@ namespace monitor_server.Tests
                 Assert.Equal(1, RunFolder.Count("select count(*) from log_izmer where idrtps = 1 and avariya = '07' and repdate = '1111-11-11 11:11:11'"));
                 Assert.Equal(1, RunFolder.Count("select count(*) from log_izmer where idrtps = 2 and avariya = '33'"));
                 Assert.Equal(1, RunFolder.Count("select count(*) from log_analyze where idrtps = 3 and state = 'on' and date_time = '2026-11-05 10:30:00' and vhod_vihod = 'RF' and event = 'Потеря сигнала'"));
-                Assert.Equal(2, RunFolder.Count("select count(*) from log_analyze"));
+                Assert.Equal(1, RunFolder.Count("select count(*) from log_analyze where idrtps = 3 and vhod_vihod = 'ASI' and event = 'Потеря ASI'"));
+                Assert.Equal(3, RunFolder.Count("select count(*) from log_analyze"));
+            }
+        }
+
+        [Fact]
+        public void MissingMapsFolderIsMadeWithItsLists()
+        {
+            using (new RunFolder())
+            {
+                Directory.Delete("resources/maps", true);
+                var analizators = new System.Collections.Generic.List<Analiz>();
+                Assert.Equal("", server_work.Analizators(ref analizators));
+                Assert.Single(analizators);
+                Assert.True(File.Exists("resources/maps/Vitebsk.ini"));
             }
         }
 

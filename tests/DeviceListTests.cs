@@ -97,6 +97,47 @@ namespace monitor_server.Tests
         }
 
         [Fact]
+        public void HandWrittenListGroupsMeasurersByDistrictAndEditShowsTheirFlag()
+        {
+            using (new RunFolder())
+            {
+                string izmers = "РТПС Минск=127.0.0.2,BLR05,1\r\nРТПС Минск-2=127.0.0.6,BLR05,0\r\nРТПС Лида=127.0.0.7,BLR7\r\nРТПС Ивье=127.0.0.8,BLR7";
+                for (int i = 1; i <= 13; i++)
+                    izmers += "\r\nРТПС " + i + "=127.0.1." + i + ",BLR" + i.ToString("00") + ",0";
+                RunFolder.Map("Minsk", izmers, "");
+                var form7 = Open();
+
+                var districts = Node(form7, "Минская").Nodes.Cast<TreeNode>().First(n => n.Text == "Измерители").Nodes;
+                Assert.Equal(14, districts.Count);
+                Assert.Equal(new[] { "РТПС Лида", "РТПС Ивье" }, Node(form7, "BLR7").Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Assert.Equal("BLR13", Node(form7, "РТПС 13").Parent.Text);
+                Assert.Equal(new[] { "РТПС Минск", "РТПС Минск-2", "РТПС 5" }, Node(form7, "BLR05").Nodes.Cast<TreeNode>().Select(n => n.Text));
+
+                DoubleClick(form7, Node(form7, "РТПС Минск"));
+                Assert.True(((CheckBox)RunFolder.Field(Application.OpenForms.OfType<Form8>().Last(), "checkBox1")).Checked);
+            }
+        }
+
+        [Fact]
+        public void DeniedTempFileIsReportedAndTheEditorCloses()
+        {
+            using (var run = new RunFolder())
+            {
+                string tmp = Path.Combine(run.Dir, "resources", "blr_tmp");
+                Directory.CreateDirectory(tmp);
+                bool open = true;
+                using (new System.Threading.Timer(_ => Directory.Delete(tmp), null, 10000, -1))
+                {
+                    var form7 = new Form7(b => open = b);
+                    form7.Show();
+                    Application.DoEvents();
+                }
+                Assert.Contains("Нет доступа к файлу resources\\blr_tmp.", run.Messages);
+                Assert.False(open);
+            }
+        }
+
+        [Fact]
         public void DeletedDeviceLeavesTreeAndListAndExitRestores()
         {
             using (new RunFolder())
