@@ -18,14 +18,13 @@ namespace monitor_server
         {
             if (!System.IO.Directory.Exists("\\\\" + ip + "\\logs\\")) return false;
 
-            string a;
+            string target;
             DirectoryInfo dir = new DirectoryInfo("\\\\" + ip + "\\logs\\"); // путь к папке,
             // берется из параметров
-            FileInfo[] mas = dir.GetFiles("*.csv"); // выбор файлов только с разрешением .csv
-            int sch = dir.GetFiles("*.csv").Length;
-            for (int i = 0; i < sch; i++) // цикл по всем файлам используется для прохода по всем файлам
+            FileInfo[] files = dir.GetFiles("*.csv"); // выбор файлов только с разрешением .csv
+            for (int i = 0; i < files.Length; i++) // цикл по всем файлам используется для прохода по всем файлам
             {
-                string s = mas[i].Name.Substring(1, 2);
+                string s = files[i].Name.Substring(1, 2);
 
                 switch (s)
                 {
@@ -44,12 +43,12 @@ namespace monitor_server
                 parseStrings[3] = ";analiz;";
                 parseStrings[4] = s;
                 parseStrings[5] = ".csv";                
-                a = String.Concat(parseStrings);
-                if (File.Exists(a)) File.Delete(a);
+                target = String.Concat(parseStrings);
+                if (File.Exists(target)) File.Delete(target);
 
                 try
                 {
-                    System.IO.File.Move(dir + mas[i].Name, a);
+                    System.IO.File.Move(dir + files[i].Name, target);
                 }
                 catch (UnauthorizedAccessException)
                 {

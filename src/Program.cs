@@ -66,87 +66,57 @@ namespace monitor_server
                 }
                 string login = "test1";
                 string password = "test2";
-                string login_etalon = "admi";
-                string password_etalon = "Тест";
+                string group = "admi";
+                string fio = "Тест";
 
-                int int1;
-                int len_log    = 0;
-                int len_passw  = 0;
-                int[] mas1     = new int[login.Length];
-                int[] mas2     = new int[password.Length];
-                int[] mas3     = new int[login_etalon.Length];
-                int[] masPass_etalon     = new int[password_etalon.Length];
-                int savePass_len    = login.Length;
-                int savePass2_len   = password.Length;
-                int login_etalon_len   = login_etalon.Length;
-                int savePass_etalon_len   = password_etalon.Length;
-                int admin_pass_len  = 0;
-                char[] buff;
-                buff = new char[27];
+                int pos = 0;
+                int field_start = 0;
+                int note_len = 0;
+                char[] buff = new char[27];
 
-                int1 = savePass_len ^ 71;
-                buff[0] = (char)(int1);
+                buff[0] = (char)(login.Length ^ 71);
 
                 for(int i = 0; i < login.Length; i++)
                 {
-                    int1 = (int)login[i];
-                    mas1[i] = (int1 ^ 38);
-                    buff[0 + i + 1] = (char)(mas1[i]);
-                    len_log++;
+                    buff[0 + i + 1] = (char)(login[i] ^ 38);
+                    pos++;
                 }
 
-                len_passw = ++len_log + 1;
+                field_start = ++pos + 1;
 
-                int1 = savePass2_len ^ 71;
-                buff[len_log] = (char)(int1);
+                buff[pos] = (char)(password.Length ^ 71);
 
                 for(int i = 0; i < password.Length; i++)
                 {
-                    int1 = (int)password[i];
-                    mas2[i] = (int1 ^ 51);
-                    buff[len_passw + i] = (char)(mas2[i]);
-                    len_log++;
+                    buff[field_start + i] = (char)(password[i] ^ 51);
+                    pos++;
                 }
-                len_passw = ++len_log + 1;
+                field_start = ++pos + 1;
 
-                int1 = login_etalon_len ^ 71;
-                buff[len_log] = (char)(int1);
+                buff[pos] = (char)(group.Length ^ 71);
 
 
-                for (int i = 0; i < login_etalon.Length; i++)
+                for (int i = 0; i < group.Length; i++)
                 {
-                    int1 = (int)login_etalon[i];
-                    mas3[i] = (int1 ^ 73);
-                    buff[len_passw + i] = (char)(mas3[i]);
-                    len_log++;
+                    buff[field_start + i] = (char)(group[i] ^ 73);
+                    pos++;
                 }
 
-                len_passw = ++len_log + 1;
+                field_start = ++pos + 1;
 
-                int1 = savePass_etalon_len ^ 71;
-                buff[len_log] = (char)(int1);
+                buff[pos] = (char)(fio.Length ^ 71);
 
-                for (int i = 0; i < password_etalon.Length; i++)
+                for (int i = 0; i < fio.Length; i++)
                 {
-                    int1 = (int)password_etalon[i];
-                    masPass_etalon[i] = (int1 ^ 73);
-                    buff[len_passw + i] = (char)(masPass_etalon[i]);
-                    len_log++;
+                    buff[field_start + i] = (char)(fio[i] ^ 73);
+                    pos++;
                 }
 
-                int1 = admin_pass_len ^ 71;
-                buff[len_log + 1] = (char)(int1);
-                int1 = 0x3B;
-                buff[len_log + 2] = (char)(int1);
-
-                int1 = 0x2E;
-                buff[len_log + 3] = (char)(int1);
-
-                int1 = 0x3B;
-                buff[len_log + 4] = (char)(int1);
-
-                int1 = 0x3B;
-                buff[len_log + 5] = (char)(int1);
+                buff[pos + 1] = (char)(note_len ^ 71);
+                buff[pos + 2] = ';';
+                buff[pos + 3] = '.';
+                buff[pos + 4] = ';';
+                buff[pos + 5] = ';';
 
                 File.WriteAllText("resources\\access", new string(buff));
             }
@@ -160,7 +130,6 @@ namespace monitor_server
                 csvName += "Гродно;;\r\n";
                 csvName += "Минск;127.0.0.1;\r\n"; 
                 csvName += "Могилев;;\r\n";
-                int csvlen = csvName.Length;
                 File.WriteAllText("resources\\clients.csv", csvName, Encoding.GetEncoding("Windows-1251"));
                 
             }

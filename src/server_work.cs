@@ -93,7 +93,6 @@ namespace monitor_server
                 text += "Гродненская=0" + "\r\n";
                 text += "Минская=0" + "\r\n";
                 text += "Могилевская=0" + "\r\n";
-                int filesize = text.Length;
 
                 File.WriteAllText(@"resources\mainIzmer.ini", text, Encoding.GetEncoding("Windows-1251"));
 
@@ -116,12 +115,6 @@ namespace monitor_server
             int num = 0;
             int filecounter = 0;
 
-            string st = @";";
-            string st1 = @".";
-            num = (st[0]);
-            byte dcb = (byte)num;
-            num = st1[0];
-            byte dcb1 = (byte)num;
             string l_file = "";
             string p_file = "";
 
@@ -217,7 +210,6 @@ namespace monitor_server
 
         public static string DetermineRegion(string ipstr)
         {
-            int length = ipstr.Length;
             string[] lines;
 
             try
@@ -327,9 +319,9 @@ namespace monitor_server
                     if (curSection == "anal")
                     {
 
-                        string North = lines[i].Split('=')[0];
-                        string IP_ADRES = lines[i].Split('=')[1];
-                        Analiz temp = new Analiz(IP_ADRES, North);
+                        string name = lines[i].Split('=')[0];
+                        string ip = lines[i].Split('=')[1];
+                        Analiz temp = new Analiz(ip, name);
 
                         list.Add(temp);
                     }
