@@ -21,8 +21,8 @@ namespace monitor_server
         private ToolStripMenuItem удалитьЗаписьToolStripMenuItem;
         
         ListViewItem[] item;
-        int[] n;
-        private int count, opened_count, preColumn = 0;
+        int[] offset;
+        private int count, preColumn = 0;
         private int xor_len = 0b01000111, xor_login = 0b00100110, xor_pass = 0b00110011, xor_other = 0b01001001;
         formenable d;
 
@@ -147,11 +147,11 @@ namespace monitor_server
         }
 
         Form4 form4 = null;
-        bool f4 = false;
+        bool form4_open = false;
 
-        private void func4(bool param, ListViewItem LVi)
+        private void add_user(bool param, ListViewItem LVi)
         {
-            f4 = param;
+            form4_open = param;
             if (LVi.Text != "empty")
             {
                 LVi.Text = (++count).ToString();
@@ -169,13 +169,9 @@ namespace monitor_server
         {
             string s = "";
             DialogResult result;
-            string login, pass, privilege, pcn, notes;
-            int len, len_other1, len_other2, len_other3;
-            byte[] c = new byte[1];
+            string login, pass, privilege, note, fio;
+            int len_login, len_other1, len_other2, len_other3;
             int i;
-            string k = ";", k2 = ".";
-            int k1 = k[0], k5 = k2[0];
-            byte b = (byte)k1, b5 = (byte)k5;
 
             listView1.View = View.Details;
             listView1.FullRowSelect = true;
@@ -223,43 +219,43 @@ namespace monitor_server
 
             for (i = 0; i < encr.Length - 3; i++)
             {
-                if (encr[i] == b && encr[i + 1] == b5 && encr[i + 2] == b && encr[i + 3] == b)
+                if (encr[i] == ';' && encr[i + 1] == '.' && encr[i + 2] == ';' && encr[i + 3] == ';')
                     str_count++;
             }
 
-            n = new int[str_count];
+            offset = new int[str_count];
             if (str_count > 0)
-                n[0] = 0;
+                offset[0] = 0;
 
-            int len_login1 = 0;
+            int len_pass = 0;
 
             item = new ListViewItem[str_count];
             for (i = 0; i < str_count; i++)
             {
-                len = Convert.ToInt32(encr[n[i]]) ^ xor_len;
+                len_login = Convert.ToInt32(encr[offset[i]]) ^ xor_len;
 
                 int j = 0;
-                for (; j < len; j++)
+                for (; j < len_login; j++)
                 {
-                    int a = encr[n[i] + 1 + j] ^ xor_login;
+                    int a = encr[offset[i] + 1 + j] ^ xor_login;
                     s += ((char)a).ToString();
                 }
                 login = s;
                 s = "";
-                len_login1 = Convert.ToInt32(encr[len + 1 + n[i]]) ^ xor_len;
+                len_pass = Convert.ToInt32(encr[len_login + 1 + offset[i]]) ^ xor_len;
                 j = 0;
-                for (; j < len_login1; j++)
+                for (; j < len_pass; j++)
                 {
-                    int a = encr[len + 1 + n[i] + 1 + j] ^ xor_pass;
+                    int a = encr[len_login + 1 + offset[i] + 1 + j] ^ xor_pass;
                     s += ((char)a).ToString();
                 }
                 pass = s;
                 s = "";
-                len_other1 = Convert.ToInt32(encr[len + len_login1 + 2 + n[i]]) ^ xor_len;
+                len_other1 = Convert.ToInt32(encr[len_login + len_pass + 2 + offset[i]]) ^ xor_len;
                 j = 0;
                 for (; j < len_other1; j++)
                 {
-                    int a = encr[len + len_login1 + 2 + n[i] + 1 + j] ^ xor_other;
+                    int a = encr[len_login + len_pass + 2 + offset[i] + 1 + j] ^ xor_other;
                     s += ((char)a).ToString();
                 }
                 if (s == "admi")
@@ -268,42 +264,41 @@ namespace monitor_server
                     privilege = "Пользователь";
                 s = "";
 
-                len_other2 = Convert.ToInt32(encr[len + len_login1 + len_other1 + 3 + n[i]]) ^ xor_len;
+                len_other2 = Convert.ToInt32(encr[len_login + len_pass + len_other1 + 3 + offset[i]]) ^ xor_len;
                 j = 0;
                 for (; j < len_other2; j++)
                 {
-                    int a = encr[len + len_login1 + len_other1 + 3 + n[i] + 1 + j] ^ xor_other;
+                    int a = encr[len_login + len_pass + len_other1 + 3 + offset[i] + 1 + j] ^ xor_other;
                     s += ((char)a).ToString();
                 }
-                notes = s;
+                fio = s;
                 s = "";
 
-                len_other3 = Convert.ToInt32(encr[len + len_login1 + len_other1 + len_other2 + 4 + n[i]]) ^ xor_len;
+                len_other3 = Convert.ToInt32(encr[len_login + len_pass + len_other1 + len_other2 + 4 + offset[i]]) ^ xor_len;
                 j = 0;
                 for (; j < len_other3; j++)
                 {
-                    int a = encr[len + len_login1 + len_other1 + len_other2 + 4 + n[i] + 1 + j] ^ xor_other;
+                    int a = encr[len_login + len_pass + len_other1 + len_other2 + 4 + offset[i] + 1 + j] ^ xor_other;
                     s += ((char)a).ToString();
                 }
-                pcn = s;
+                note = s;
                 s = "";
                 if (i != str_count - 1)
                 {
-                    n[i + 1] = len + len_login1 + len_other1 + len_other2 + len_other3 + 9 + n[i];
+                    offset[i + 1] = len_login + len_pass + len_other1 + len_other2 + len_other3 + 9 + offset[i];
                 }
                 item[i] = new ListViewItem((i+1).ToString());
-                item[i].SubItems.Add(notes);
+                item[i].SubItems.Add(fio);
                 item[i].SubItems.Add(login);
                 item[i].SubItems.Add(pass);
                 item[i].SubItems.Add(privilege);
-                item[i].SubItems.Add(pcn);
+                item[i].SubItems.Add(note);
                 listView1.Items.Add(item[i]);
             }
             count = i;
-            opened_count = i;
         }
         
-        static bool comp = true;
+        static bool ascending = true;
 
         class ListViewItemComparer : System.Collections.IComparer
         {
@@ -317,9 +312,8 @@ namespace monitor_server
             }
             public int Compare(object x, object y)
             {
-                int result=0;
-                result = String.Compare(((ListViewItem)x).SubItems[col].Text, ((ListViewItem)y).SubItems[col].Text);
-                if (!comp)
+                int result = String.Compare(((ListViewItem)x).SubItems[col].Text, ((ListViewItem)y).SubItems[col].Text);
+                if (!ascending)
                     result *= -1;
                 return result;
             }
@@ -328,10 +322,10 @@ namespace monitor_server
         private void добавитьЗаписьToolStripMenuItem_Click(object sender, EventArgs e)
         {
             //добавление записи на этой форме
-            if (!f4)
+            if (!form4_open)
             {
-                form4 = new Form4(new form4enable(func4));
-                f4 = true;
+                form4 = new Form4(new form4enable(add_user));
+                form4_open = true;
                 form4.Owner = this;
                 form4.Show();
             }
@@ -341,7 +335,7 @@ namespace monitor_server
         private void listView1_ColumnClick(object sender, ColumnClickEventArgs e)
         {
             if ((preColumn == e.Column) || ((e.Column==0||e.Column==1) && (preColumn == 0 || preColumn == 1)))
-                comp = !comp;
+                ascending = !ascending;
             preColumn = e.Column;
             listView1.ListViewItemSorter = new ListViewItemComparer(e.Column);
             for (int i = 0; i < count; i++)
@@ -362,72 +356,72 @@ namespace monitor_server
                 return;
             }
 
-            string str3="";
-            string notes = "";
+            string group = "";
+            string encr = "";
             int len_temp, temp, i, j;
 
             for (i = 0; i < count; i++)
             {
                 len_temp = listView1.Items[i].SubItems[2].Text.Length ^ xor_len;
-                notes += Convert.ToChar(len_temp);
+                encr += Convert.ToChar(len_temp);
                 for (j = 0; j < listView1.Items[i].SubItems[2].Text.Length; j++)
                 {
                     temp = listView1.Items[i].SubItems[2].Text[j];
                     temp ^= xor_login;
-                    //добавление уже зашифрованных символов в строку notes
-                    notes += Convert.ToChar(temp);
+                    //добавление уже зашифрованных символов в строку encr
+                    encr += Convert.ToChar(temp);
                 }
 
                 len_temp = listView1.Items[i].SubItems[3].Text.Length ^ xor_len;
-                notes += Convert.ToChar(len_temp);
+                encr += Convert.ToChar(len_temp);
                 for (j = 0; j < listView1.Items[i].SubItems[3].Text.Length; j++)
                 {
                     temp = listView1.Items[i].SubItems[3].Text[j];
                     temp ^= xor_pass;
-                    notes += Convert.ToChar(temp);
+                    encr += Convert.ToChar(temp);
                 }
 
                 len_temp = 4 ^ xor_len;
-                notes += Convert.ToChar(len_temp);
+                encr += Convert.ToChar(len_temp);
                 switch(listView1.Items[i].SubItems[4].Text)
                 {
                     case "Администратор":
-                        str3 = "admi";
+                        group = "admi";
                         break;
                     case "Пользователь":
-                        str3 = "user";
+                        group = "user";
                         break;
                 }
                 for (j = 0; j < 4; j++)
                 {
-                    temp = str3[j];
+                    temp = group[j];
                     temp ^= xor_other;
-                    notes += Convert.ToChar(temp);
+                    encr += Convert.ToChar(temp);
                 }
 
                 len_temp = listView1.Items[i].SubItems[1].Text.Length ^ xor_len;
-                notes += Convert.ToChar(len_temp);
+                encr += Convert.ToChar(len_temp);
                 for (j = 0; j < listView1.Items[i].SubItems[1].Text.Length; j++)
                 {
                     temp = listView1.Items[i].SubItems[1].Text[j];
                     temp ^= xor_other;
-                    notes += Convert.ToChar(temp);
+                    encr += Convert.ToChar(temp);
                 }
 
                 len_temp = listView1.Items[i].SubItems[5].Text.Length ^ xor_len;
-                notes += Convert.ToChar(len_temp);
+                encr += Convert.ToChar(len_temp);
                 for (j = 0; j < listView1.Items[i].SubItems[5].Text.Length; j++)
                 {
                     temp = listView1.Items[i].SubItems[5].Text[j];
                     temp ^= xor_other;
-                    notes += Convert.ToChar(temp);
+                    encr += Convert.ToChar(temp);
                 }
-                notes += ";.;;";
+                encr += ";.;;";
             }
 
             try
             {
-                File.WriteAllText("resources\\access", notes);
+                File.WriteAllText("resources\\access", encr);
             }
             catch (Exception)
             {
