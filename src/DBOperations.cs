@@ -86,12 +86,11 @@ namespace monitor_server
             currMaxId = 0;
             string maxIdQuery = "select curmaxid from curmaxids where id = " + type1 + ";";
             SQLiteCommand maxIdCommand = new SQLiteCommand(maxIdQuery, MyConnection);
-            int maxExec;
             try
             {
-                maxExec = maxIdCommand.ExecuteNonQuery();
+                maxIdCommand.ExecuteNonQuery();
             }
-            catch (SQLiteException ex)
+            catch (SQLiteException)
             {
                 return 3;
             }
@@ -127,9 +126,7 @@ namespace monitor_server
             {
                 return 2;
             }
-            string[] temp = new string[2];
-            if (text.Length > 0) temp = text[0].Split(';');
-            string[] split = new string[temp.Length];
+            string[] split;
             int result = 1;
             switch(type1)
             {
@@ -196,19 +193,18 @@ namespace monitor_server
         }
         public static int DaWriteIzmer(string[] split)
         {
-            int com;
+            int idrtps;
             int du = 0;
-            int dEr = 0;
-            int dRep = 1;
-            int rtps = 2;
-            int repi = 3;
-            int exec;
-            string _temp = "@avariya,@errdate,@repdate";
+            int avariyaNum = 0;
+            int errdateNum = 1;
+            int repdateNum = 2;
+            int rtpsNum = 3;
+            string parameters = "@avariya,@errdate,@repdate";
             SQLiteCommand command = new SQLiteCommand("select idrtps from rtps where RTPS = @rtps;", MyConnection);
-            command.Parameters.AddWithValue("@rtps", split[repi]);
+            command.Parameters.AddWithValue("@rtps", split[rtpsNum]);
             try
             {
-                exec = command.ExecuteNonQuery();
+                command.ExecuteNonQuery();
             }
             catch (SQLiteException)
             {
@@ -218,9 +214,9 @@ namespace monitor_server
             try
             {
                 if (!reader2.Read()) return 2;
-                com = reader2.GetInt32(0);
+                idrtps = reader2.GetInt32(0);
             }
-            catch (SQLiteException ex)
+            catch (SQLiteException)
             {
                 return 2;
             }
@@ -229,9 +225,9 @@ namespace monitor_server
                 reader2.Close();
             }
 
-            SQLiteCommand command2 = new SQLiteCommand("update " + table + " set idrtps = " + com + ", avariya = @avariya, errdate = @errdate, repdate = @repdate where " +
-                "(idrtps = " + com + " and avariya = @avariya and errdate = @errdate);", MyConnection);
-            AddIzmerParameters(command2, split[dEr], split[dRep], split[rtps]);
+            SQLiteCommand command2 = new SQLiteCommand("update " + table + " set idrtps = " + idrtps + ", avariya = @avariya, errdate = @errdate, repdate = @repdate where " +
+                "(idrtps = " + idrtps + " and avariya = @avariya and errdate = @errdate);", MyConnection);
+            AddIzmerParameters(command2, split[avariyaNum], split[errdateNum], split[repdateNum]);
             try
             {
                 du = command2.ExecuteNonQuery();
@@ -244,9 +240,9 @@ namespace monitor_server
             int du2 = 0;
             try
             {
-                SQLiteCommand command3 = new SQLiteCommand("update " + table + " set idrtps = " + com + ", avariya = @avariya, errdate = @errdate, repdate = @repdate where " +
+                SQLiteCommand command3 = new SQLiteCommand("update " + table + " set idrtps = " + idrtps + ", avariya = @avariya, errdate = @errdate, repdate = @repdate where " +
                 "iderr = " + currMaxId + ";", MyConnection);
-                AddIzmerParameters(command3, split[dEr], split[dRep], split[rtps]);
+                AddIzmerParameters(command3, split[avariyaNum], split[errdateNum], split[repdateNum]);
                 try
                 {
                     du2 = command3.ExecuteNonQuery();
@@ -257,8 +253,8 @@ namespace monitor_server
                 }
                 if (du2 == 0)
                 {
-                    SQLiteCommand command4 = new SQLiteCommand("insert into " + table + " values (" + currMaxId + "," + _temp + "," + com + ");", MyConnection);
-                    AddIzmerParameters(command4, split[dEr], split[dRep], split[rtps]);
+                    SQLiteCommand command4 = new SQLiteCommand("insert into " + table + " values (" + currMaxId + "," + parameters + "," + idrtps + ");", MyConnection);
+                    AddIzmerParameters(command4, split[avariyaNum], split[errdateNum], split[repdateNum]);
                     try
                     {
                         command4.ExecuteNonQuery();
@@ -384,7 +380,7 @@ namespace monitor_server
         }
         private static int DaWriteAnalyze(string[] split)
         {
-            int com;
+            int idrtps;
             int du = 0;
             SQLiteCommand command = new SQLiteCommand("select idrtps from rtps where RTPS = @rtps;", MyConnection);
             command.Parameters.AddWithValue("@rtps", split[split.Length - 1]);
@@ -400,9 +396,9 @@ namespace monitor_server
             try
             {
                 if (!reader2.Read()) return 2;
-                com = reader2.GetInt32(0);
+                idrtps = reader2.GetInt32(0);
             }
-            catch (SQLiteException ex)
+            catch (SQLiteException)
             {
                 return 2;
             }
@@ -412,9 +408,9 @@ namespace monitor_server
             }
 
             SQLiteCommand command2 = new SQLiteCommand("update " + table + " set state = @state, date_time = @date_time, class = @class, event = @event," +
-                " detail = @detail, pid = @pid, service = @service, idrtps = " + com + ", vhod_vihod = @vhod_vihod where " +
+                " detail = @detail, pid = @pid, service = @service, idrtps = " + idrtps + ", vhod_vihod = @vhod_vihod where " +
                 "(state = @state and date_time = @date_time and class = @class and event = @event" +
-                " and detail = @detail and pid = @pid and service = @service and idrtps = " + com + " and vhod_vihod = @vhod_vihod);", MyConnection);
+                " and detail = @detail and pid = @pid and service = @service and idrtps = " + idrtps + " and vhod_vihod = @vhod_vihod);", MyConnection);
             AddAnalyzeParameters(command2, split);
             try
             {
@@ -424,13 +420,13 @@ namespace monitor_server
             {
                 return 3;
             }
-            string _temp = "@state,@date_time,@class,@event," +
-                "@detail,@pid,@service," + com + ",@vhod_vihod";
+            string parameters = "@state,@date_time,@class,@event," +
+                "@detail,@pid,@service," + idrtps + ",@vhod_vihod";
             if (du != 0) return 1;
             int du2 = 0;
 
             SQLiteCommand command3 = new SQLiteCommand("update " + table + " set state = @state, date_time = @date_time, class = @class, event = @event," +
-            " detail = @detail, pid = @pid, service = @service, idrtps = " + com + ", vhod_vihod = @vhod_vihod where " +
+            " detail = @detail, pid = @pid, service = @service, idrtps = " + idrtps + ", vhod_vihod = @vhod_vihod where " +
                  "idlog = " + currMaxId + ";", MyConnection);
             AddAnalyzeParameters(command3, split);
             try
@@ -442,7 +438,7 @@ namespace monitor_server
             }
             if (du2 == 0)
             {
-                SQLiteCommand command4 = new SQLiteCommand("insert into " + table + " values (" + currMaxId + "," + _temp + ");", MyConnection);
+                SQLiteCommand command4 = new SQLiteCommand("insert into " + table + " values (" + currMaxId + "," + parameters + ");", MyConnection);
                 AddAnalyzeParameters(command4, split);
                 try
                 {
