@@ -65,11 +65,11 @@ namespace monitor_server
             string region_name = "";
             string[] arr = new string[20];
             int cut1 = 0, cut2 = 0;
-            string host = "";
-            string model = "";
-            string bob = "";
-            string region = "";
-            char zone;
+            string name = "";
+            string ip = "";
+            string blr = "";
+            string section = "";
+            char take_params;
             StreamWriter StreamSave;
             try
             {
@@ -130,40 +130,40 @@ namespace monitor_server
                     switch (arr[j])
                     {
                         case "[Измерители]":
-                            region = "izm";
+                            section = "izm";
                             continue;
                         case "[Анализаторы]":
-                            region = "anal";
+                            section = "anal";
                             continue;
                         case "":
                             continue;
                     }
 
-                    if (region == "izm")
+                    if (section == "izm")
                     {
                         cut1 = 0;
                         cut2 = 0;
                         while (arr[j][cut1] != '=') cut1++;
-                        host = arr[j].Substring(0, cut1);
+                        name = arr[j].Substring(0, cut1);
                         cut1++;
                         cut2 = cut1;
                         while (arr[j][cut2] != ',') cut2++;
-                        model = arr[j].Substring(cut1, (cut2 - cut1));
+                        ip = arr[j].Substring(cut1, (cut2 - cut1));
                         cut2++;
                         while (arr[j].Substring(cut1, 3) != "BLR") cut1++;
 
                         try
                         {
-                            bob = arr[j].Substring(cut1, 5);
-                            zone = arr[j][cut1 + 6];
+                            blr = arr[j].Substring(cut1, 5);
+                            take_params = arr[j][cut1 + 6];
                         }
                         catch (ArgumentOutOfRangeException)
                         {
-                            bob = arr[j].Substring(cut1, 4);
-                            zone = arr[j][cut1 + 5];
+                            blr = arr[j].Substring(cut1, 4);
+                            take_params = arr[j][cut1 + 5];
                         }
 
-                        StreamSave.WriteLine(model + ";" + host + ";" + bob + ";" + region_name + ";" + zone);
+                        StreamSave.WriteLine(ip + ";" + name + ";" + blr + ";" + region_name + ";" + take_params);
                         cut1 = 1;
                     }
                 }
@@ -261,7 +261,7 @@ namespace monitor_server
         /// </returns>
         public static byte[] getParams(IPAddress ip)
         {
-            byte[] command = { (byte)(103), (byte)(101), (byte)(116) };
+            byte[] command = { 103, 101, 116 };
             byte[] returning = new Byte[9];
             
             if (IPAddress.Parse("0.0.0.0").Equals(ip)) return returning;
@@ -270,7 +270,7 @@ namespace monitor_server
             socket.SendTimeout = Izmers.interval;
 
             int port = Izmers.st_port;
-            IPEndPoint remote = new IPEndPoint(ip, 25001);
+            IPEndPoint remote = new IPEndPoint(ip, Izmers.st_port);
             IPAddress ipLocal = IPAddress.Any;
 
             while (true)
@@ -304,7 +304,7 @@ namespace monitor_server
         public static void getParams(IPAddress ip, getParamsCallback callBack)
         {
             getComplete = callBack;
-            byte[] command = { (byte)(103), (byte)(101), (byte)(116) };
+            byte[] command = { 103, 101, 116 };
             byte[] returning = new Byte[9];
 
             Socket socket = new Socket(AddressFamily.InterNetwork, SocketType.Dgram, ProtocolType.Udp);
@@ -313,7 +313,7 @@ namespace monitor_server
             socket.SendTimeout = Izmers.interval;
 
             int port = Izmers.st_port;
-            IPEndPoint remote = new IPEndPoint(ip, 25001);
+            IPEndPoint remote = new IPEndPoint(ip, Izmers.st_port);
             IPAddress ipLocal = IPAddress.Any;
 
             try
@@ -388,7 +388,7 @@ namespace monitor_server
 
             int port = Izmers.st_port;
             IPEndPoint local;
-            IPEndPoint remote = new IPEndPoint(ip, 25001);
+            IPEndPoint remote = new IPEndPoint(ip, Izmers.st_port);
             IPAddress ipLocal = IPAddress.Any;
             while (true)
             {
@@ -432,7 +432,7 @@ namespace monitor_server
             str = null;
             string[] col = new string[1];
             int count = 0;
-            string[] date = new string[6];  //   6 = число областей
+            string[] obls = new string[6];  //   6 = число областей
             try
             {
                 col = File.ReadAllLines("resources\\izmers.csv", Encoding.GetEncoding("Windows-1251"));
@@ -448,11 +448,11 @@ namespace monitor_server
                 {
                     for (j = 0; j < count; j++)
                     {
-                        if (date[j] == col[i].Split(';')[3]) break;
+                        if (obls[j] == col[i].Split(';')[3]) break;
                     }
                     if (j >= count || count == 0)
                     {
-                        date[count] = col[i].Split(';')[3];
+                        obls[count] = col[i].Split(';')[3];
                         count++;
                     }
                 }
@@ -461,7 +461,7 @@ namespace monitor_server
             str = new string[count];
             for (int i = 0; i < count; i++)
             {
-                str[i] = date[i];
+                str[i] = obls[i];
             }
             if (count == 0)
                 return 3;
@@ -530,11 +530,10 @@ namespace monitor_server
             byte[] log = new byte[756];
             int i = 0, j = 0;
 
-            string model = "";
-            string data = "";
-            string datadid = "";
+            string name = "";
+            string errdate = "";
+            string avariya = "";
 
-            IPEndPoint remote;
             IPAddress ip;
             
 
@@ -576,16 +575,16 @@ namespace monitor_server
                
                 log = new byte[756];
 
-                model = arr[i].Split(';')[1];
+                name = arr[i].Split(';')[1];
                 ip = IPAddress.Parse(arr[i].Split(';')[0]);
-                IPEndPoint local = new IPEndPoint(ip, 25001);
+                IPEndPoint remote = new IPEndPoint(ip, Izmers.st_port);
 
                 port = 0;
                 while (port < 4)
                 {
                     try
                     {
-                        socket.SendTo(log_command, local);
+                        socket.SendTo(log_command, remote);
                         socket.Receive(log);
                     }
                     catch (SocketException)
@@ -608,9 +607,7 @@ namespace monitor_server
                     continue;
                 }
                 
-                string s = System.Text.Encoding.ASCII.GetString(log);
-
-                wFile = new StreamWriter("resources\\logs\\" + model + ";izmer.csv", false, Encoding.Default);
+                wFile = new StreamWriter("resources\\logs\\" + name + ";izmer.csv", false, Encoding.Default);
                 wFile.WriteLine("");
                 
                 for (j = 26; j >= 0; j--)
@@ -622,16 +619,16 @@ namespace monitor_server
                     }
                     else
                     {
-                        datadid = System.Text.Encoding.ASCII.GetString(log, 28*j, 2);
-                        data = DateTime.Now.Year + "-" + System.Text.Encoding.ASCII.GetString(log, 28*j + 6, 2) + "-" + System.Text.Encoding.ASCII.GetString(log, 28*j + 3, 2) + " " + System.Text.Encoding.ASCII.GetString(log, 28*j + 9, 2) + ":" + System.Text.Encoding.ASCII.GetString(log, 28*j + 12, 2);
-                        string m;
+                        avariya = System.Text.Encoding.ASCII.GetString(log, 28*j, 2);
+                        errdate = DateTime.Now.Year + "-" + System.Text.Encoding.ASCII.GetString(log, 28*j + 6, 2) + "-" + System.Text.Encoding.ASCII.GetString(log, 28*j + 3, 2) + " " + System.Text.Encoding.ASCII.GetString(log, 28*j + 9, 2) + ":" + System.Text.Encoding.ASCII.GetString(log, 28*j + 12, 2);
+                        string repdate;
                         if (log[28*j + 17] == 255)
-                            m = "0";
+                            repdate = "0";
                         else
                         {
-                            m = DateTime.Now.Year + "-" + System.Text.Encoding.ASCII.GetString(log, 28*j + 14 + 6, 2) + "-" + System.Text.Encoding.ASCII.GetString(log, 28*j + 14 + 3, 2) + " " + System.Text.Encoding.ASCII.GetString(log, 28*j + 14 + 9, 2) + ":" + System.Text.Encoding.ASCII.GetString(log, 28*j + 14 + 12, 2);
+                            repdate = DateTime.Now.Year + "-" + System.Text.Encoding.ASCII.GetString(log, 28*j + 14 + 6, 2) + "-" + System.Text.Encoding.ASCII.GetString(log, 28*j + 14 + 3, 2) + " " + System.Text.Encoding.ASCII.GetString(log, 28*j + 14 + 9, 2) + ":" + System.Text.Encoding.ASCII.GetString(log, 28*j + 14 + 12, 2);
                         }
-                        wFile.WriteLine(datadid + ';' + data + ';' + m);   
+                        wFile.WriteLine(avariya + ';' + errdate + ';' + repdate);   
                     }
                    
                 }
@@ -669,7 +666,7 @@ namespace monitor_server
 
             int port = Izmers.st_port;
             IPEndPoint local;
-            IPEndPoint remote = new IPEndPoint(ip, 25001);
+            IPEndPoint remote = new IPEndPoint(ip, Izmers.st_port);
             IPAddress ipLocal = IPAddress.Any;
 
             try
@@ -695,10 +692,10 @@ namespace monitor_server
 
             for (int i = 0; i < 7; i++)
             {
-                dev[i] = (byte)(returning[26 + i] - (byte)(48));
+                dev[i] = (byte)(returning[26 + i] - 48);
             }
-            dev[7] = (byte)(returning[24] - (byte)(48));
-            dev[8] = (byte)(returning[25] - (byte)(48));
+            dev[7] = (byte)(returning[24] - 48);
+            dev[8] = (byte)(returning[25] - 48);
             return dev;
         }
     }
