@@ -33,8 +33,8 @@ namespace monitor_server
         /// Права вошедшего пользователя: 1 - администратор, 2 - пользователь
         /// </summary>
         int access = 0;
-        bool f3 = false;
-        bool f7 = false;
+        bool form3_open = false;
+        bool form7_open = false;
 
         public Form1()
         {
@@ -145,20 +145,20 @@ namespace monitor_server
             this.PerformLayout();
         }
 
-        private int func5(int l, byte[] Log, int p, byte[] pass)
+        private int check_access(int l, byte[] Log, int p, byte[] pass)
         {
             access = server_work.AccessGainig(l, Log, p, pass);
             return access;
         }
 
-        void func3(bool param)
+        void form3_closed(bool param)
         {
-            f3 = param;
+            form3_open = param;
         }
 
-        void func7(bool param)
+        void form7_closed(bool param)
         {
-            f7 = param;
+            form7_open = param;
         }
 
         /// <summary>
@@ -176,7 +176,7 @@ namespace monitor_server
 
         private void Form1_Load(object sender, EventArgs e)
         {
-            Form5 form5 = new Form5(new form5enable(func5));
+            Form5 form5 = new Form5(new form5enable(check_access));
             if (form5.ShowDialog() != DialogResult.OK)
             {
                 Close();
@@ -235,10 +235,10 @@ namespace monitor_server
 
         private void списокДоступаToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (!f3)
+            if (!form3_open)
             {
-                f3 = true;
-                Form3 form3 = new Form3(new formenable(func3));
+                form3_open = true;
+                Form3 form3 = new Form3(new formenable(form3_closed));
                 form3.Owner = this;
                 form3.Show();
             }
@@ -247,10 +247,10 @@ namespace monitor_server
 
         private void списокУстройствToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (!f7)
+            if (!form7_open)
             {
-                f7 = true;
-                Form7 form7 = new Form7(new formenable(func7));
+                form7_open = true;
+                Form7 form7 = new Form7(new formenable(form7_closed));
                 form7.Owner = this;
                 form7.Show();
             }

@@ -13,8 +13,8 @@ namespace monitor_server
     {
         formenable d;
         dev_add dev = new dev_add();
-        bool f8 = false;
-        bool f10 = false;
+        bool form8_open = false;
+        bool form10_open = false;
         string[] oblast = new string[6];
         string[] oblast_t = new string[6];
         string[] read_tree;
@@ -32,14 +32,14 @@ namespace monitor_server
             InitializeComponent();
             d = sender;
         }
-        void func8(bool param, dev_add opt)
+        void form8_result(bool param, dev_add opt)
         {
-            f8 = param;
+            form8_open = param;
             dev = opt;
         }
-        void func10(bool param)
+        void form10_closed(bool param)
         {
-            f10 = param;
+            form10_open = param;
         }
 
         private void выходToolStripMenuItem_Click(object sender, EventArgs e)
@@ -192,14 +192,14 @@ namespace monitor_server
                         }
                         else
                         {
-                            string[] er = new string[k];
+                            string[] blr_lines;
                             fil_stream.Close();
-                            er = File.ReadAllLines("resources\\blr_tmp");
+                            blr_lines = File.ReadAllLines("resources\\blr_tmp");
                             fil_stream = new FileStream("resources\\blr_tmp", FileMode.Append, FileAccess.Write);
                             q = 0;
                             for (; q < k; q++)
                             {
-                                if (er[q].Substring(0, 5).TrimEnd().Equals(blr))
+                                if (blr_lines[q].Substring(0, 5).TrimEnd().Equals(blr))
                                 {
                                     break;
                                 }
@@ -334,10 +334,10 @@ namespace monitor_server
 
         private void treeView1_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
         {
-            int ii = -1;
+            int dev_type = -1;
             string name = "";
             string[] str;
-            string kjh = "";
+            string dev_name = "";
             try
             {
                 if (e.Node.Text.Equals("Измерители"))
@@ -348,10 +348,10 @@ namespace monitor_server
                         return;
                     }
                     name = e.Node.Parent.Text;
-                    if (!this.f10)
+                    if (!this.form10_open)
                     {
-                        this.f10 = true;
-                        Form10 f = new Form10(func10, name, e.Node);
+                        this.form10_open = true;
+                        Form10 f = new Form10(form10_closed, name, e.Node);
                         f.Owner = this;
                         f.Enabled = false;
                         f.Show();
@@ -362,26 +362,26 @@ namespace monitor_server
                 }
                 else if (e.Node.Parent.Parent.Text.Equals("Измерители") || e.Node.Parent.Text.Equals("Анализаторы"))
                 {
-                    if (e.Node.Parent.Parent.Text.Equals("Измерители")) ii = 1;
-                    else if (e.Node.Parent.Text.Equals("Анализаторы")) ii = 0;
+                    if (e.Node.Parent.Parent.Text.Equals("Измерители")) dev_type = 1;
+                    else if (e.Node.Parent.Text.Equals("Анализаторы")) dev_type = 0;
                 }
                 else return;
             }
             catch (NullReferenceException) { return; }
 
-            if (ii == -1)
+            if (dev_type == -1)
             {
                 MessageBox.Show("WTF?!");
                 return;
             }
             else
             {
-                kjh = e.Node.Text;
-                if (ii == 1)
+                dev_name = e.Node.Text;
+                if (dev_type == 1)
                 {
                     name = e.Node.Parent.Parent.Parent.Text;
                 }
-                else if (ii == 0)
+                else if (dev_type == 0)
                     name = e.Node.Parent.Parent.Text;
 
                 switch (name)
@@ -409,20 +409,20 @@ namespace monitor_server
                 dev_add sent = new dev_add();
                 sent.mod = true;
                 sent.obl = name;
-                sent.name = kjh;
+                sent.name = dev_name;
                 sent.ip = e.Node.Tag.ToString();
-                sent.type = ii;
+                sent.type = dev_type;
                 if (sent.type == 1)
                 {
                     sent.blr = e.Node.Parent.Text;   
                 }
-                int int13h = 0;
+                int izm_start = 0;
                 int ih = 0;
                 for (; ih < str.Length; ih++) 
-                    if (str[ih] == "[Измерители]") int13h = ih + 1;
+                    if (str[ih] == "[Измерители]") izm_start = ih + 1;
                 if (sent.type == 1)
                 {
-                    ih = int13h;
+                    ih = izm_start;
                     while (ih < str.Length)
                     {
                         try
@@ -440,10 +440,10 @@ namespace monitor_server
                         ih++;
                     }
                 }
-                if (!f8)
+                if (!form8_open)
                 {
-                    f8 = true;
-                    Form8 f = new Form8(func8, sent);
+                    form8_open = true;
+                    Form8 f = new Form8(form8_result, sent);
                     f.Owner = this;           
                     f.Show();
                     f.FormClosed += form8_FormClosed;
@@ -456,14 +456,14 @@ namespace monitor_server
 
         private void добавитьУстройствоToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            if (!f8)
+            if (!form8_open)
             {
-                f8 = true;
+                form8_open = true;
                 dev_add sent = new dev_add();
                 sent.mod = false;
                 sent.del = false;
                 sent.cancel = false;
-                Form8 f = new Form8(func8, sent);
+                Form8 f = new Form8(form8_result, sent);
                 f.Owner = this;
                 f.Show();
                 f.FormClosed += form8_FormClosed;
@@ -480,10 +480,8 @@ namespace monitor_server
                 string[] str;
                 if (dev.del == false)
                 {
-                    file_one = "";
                     file_one = dev.obl;
                     if (file_one == "") return;
-                    str = new string[2];
                     if (dev.mod == false) str = File.ReadAllLines("resources\\maps\\" + file_one + ".ini", Encoding.GetEncoding("Windows-1251"));
                     else str = File.ReadAllLines("resources\\maps\\" + file_one + "_t.ini", Encoding.GetEncoding("Windows-1251"));
                     StreamWriter sw;
